@@ -436,7 +436,7 @@ public class GameManager : MonoBehaviour
    //开屏回调
     public void TheSplashShow()
     {
-
+        JudgeLoginType();
     }
     public void IsFirst()
     {
