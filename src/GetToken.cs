@@ -260,6 +260,8 @@ public class GetToken : MonoBehaviour
                 gameManager.CloseLoad();
                 gameManager.LoginSuccess();
                 StartCoroutine(GetUserbasic(getUserbasic));
+                StartCoroutine(GetListgkinfo(getlistgkinfo));
+                StartCoroutine(Rank(getlistrank));
             }
             else
             {

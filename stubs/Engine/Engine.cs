@@ -21,6 +21,7 @@ namespace StandIn
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         static int cloning;
+        static bool stepping;
 
         public static int Frame { get; private set; }
         public static float Now => Frame * FrameTime;
@@ -68,6 +69,7 @@ namespace StandIn
 
         public static void Step()
         {
+            stepping = true;
             foreach (var behaviour in Behaviours().Where(b => !b.started).ToList())
                 if (Live(behaviour)) { behaviour.started = true; Call(behaviour, "Start"); }
             foreach (var (at, action) in posted.Where(p => p.at <= Now + FrameTime / 2).ToList())
@@ -85,6 +87,7 @@ namespace StandIn
             foreach (var obj in doomed.ToList()) Remove(obj);
             doomed.Clear();
             Frame++;
+            stepping = false;
         }
 
         public static void Run(float seconds)
@@ -189,7 +192,8 @@ namespace StandIn
             if (!more) { End(routine); return; }
             routine.waitingOn = routine.body.Current;
             routine.since = Now;
-            routine.frame = Frame;
+            // Between frames counts as the end of the last one, so a yield resumes in the next frame.
+            routine.frame = stepping ? Frame : Frame - 1;
         }
 
         static void End(Routine routine)
