@@ -51,8 +51,11 @@ namespace Host
             var arrow = new GameObject("arrow") { tag = "Arrows" };
             arrow.transform.rotation = Quaternion.Euler(0, 90, 0);
             arrow.AddComponent<Rigidbody>();
-            // Two units long on its local x axis, the way it flies: one 1.6-unit step cannot pass a board.
-            arrow.AddComponent<BoxCollider>().size = new Vector3(2, 0.05f, 0.05f);
+            // The shaft trails two units behind the tip along the way it flies (local -x): one 1.6-unit
+            // step cannot pass a board, and a stuck arrow, drawn back out of the board, touches it no more.
+            var shaft = arrow.AddComponent<BoxCollider>();
+            shaft.size = new Vector3(2, 0.05f, 0.05f);
+            shaft.center = new Vector3(1, 0, 0);
             arrow.AddComponent<Buttle>().particle = Child(arrow, "particle");
 
             var flight = new GameObject("flightcamera");

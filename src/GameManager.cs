@@ -836,8 +836,8 @@ public class GameManager : MonoBehaviour
         JudgeSuccess();
     }
     /// <summary>
-    /// Acts only when the last arrow has been counted. Passing needs score strictly greater than
-    /// cstar, so a score equal to cstar lights one star on screen yet is recorded as a loss.
+    /// Acts only when the last arrow has been counted. Passing needs score of at least cstar, the
+    /// score that lights the first star.
     /// </summary>
     public void JudgeSuccess()
     {
@@ -846,7 +846,7 @@ public class GameManager : MonoBehaviour
             // Blocks further shots until the outcome has been shown.
             iscanshot = false;
             playControl.isClick = true;
-            if (score > cstar[lv - 1])
+            if (score >= cstar[lv - 1])
             {
                 isNext = true;
             }
