@@ -57,8 +57,9 @@ public class ButtleFoe : MonoBehaviour
                 transform.localPosition = Vector3.MoveTowards(transform.localPosition, AIhitpos, moveSpeed * Time.deltaTime);
             }
             // Exact Vector3 equality holds because MoveTowards returns the target itself once it
-            // arrives; the isaddscore flag makes sure the score is added only once.
-            if (transform.localPosition == AIhitpos && !isaddscore && fight.isfoehit)
+            // arrives; the isaddscore flag makes sure the score is added only once. A miss adds its 0
+            // too, so the fourth arrow always ends the opponent's round.
+            if (transform.localPosition == AIhitpos && !isaddscore)
             {
                 transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, -12);
                 isaddscore = true;
@@ -75,8 +76,7 @@ public class ButtleFoe : MonoBehaviour
                 // In AI mode the dart flies at 80 units per second, so the throw can be seen.
                 transform.localPosition = Vector3.MoveTowards(transform.localPosition, AIhitpos, 80 * Time.deltaTime);
             }
-            // Unlike the branch above, isfoehit is not checked here, so every dart that arrives
-            // scores.
+            // As in the branch above, every dart that arrives scores.
             if (transform.localPosition == AIhitpos && !isaddscore)
             {
                 isaddscore = true;

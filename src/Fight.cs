@@ -449,6 +449,17 @@ public class Fight : MonoBehaviour {
         round3_foe.text = foe_round3.ToString();
     }
     public void WinReward() {
+        // The server's prize: prop types 5 to 9 are reward1 to reward5; 0 means no prize.
+        if (gettoken.propptype < 5 || gettoken.propptype > 9) {
+            return;
+        }
+        reward.SetActive(true);
+        reward1.SetActive(gettoken.propptype == 5);
+        reward2.SetActive(gettoken.propptype == 6);
+        reward3.SetActive(gettoken.propptype == 7);
+        reward4.SetActive(gettoken.propptype == 8);
+        reward5.SetActive(gettoken.propptype == 9);
+        gameManager.ReceiveDaoJu();
     }
     //星星
     void ShowStar() {
@@ -690,6 +701,8 @@ public class Fight : MonoBehaviour {
         gettoken.EnterMatching();
         allshot = 0;
         isAllShot = false;
+        isStartAI = false;
+        isAiThisFight = false;
         hadshot_foe = 0;
         hadshot_foeinmy = 0;
         mywin = 0;

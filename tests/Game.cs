@@ -51,15 +51,40 @@ public sealed class Game : IDisposable
         Engine.Step();
     }
 
+    /// <summary>Runs before every frame, as a second player would act meanwhile.</summary>
+    public Action Tick;
+
     /// <summary>One typed line, then one frame, as the host takes them.</summary>
     public string Do(string line)
     {
         string output = commands.Run(line);
-        Engine.Step();
+        Step();
         return output;
     }
 
-    public void Wait(float seconds) => Engine.Run(seconds);
+    void Step()
+    {
+        Tick?.Invoke();
+        Engine.Step();
+    }
+
+    public void Wait(float seconds)
+    {
+        for (int i = 0; i < Math.Round(seconds / Engine.FrameTime); i++) Step();
+    }
+
+    /// <summary>Plays a duel to its end, shooting whenever the joystick is shown and allowing for the wind.</summary>
+    public void PlayDuel()
+    {
+        var play = Scene.Get<PlayControl>();
+        for (int i = 0; i < 15000 && !Gm.canvas_fightover.activeSelf; i++)
+        {
+            if (!Gm.shotButton.activeInHierarchy || !Fight.isinfight) { Step(); continue; }
+            float x = new[] { 0, 0, 1, 1, 1, 0, -1, -1, -1 }[play.winddir], y = new[] { 0, 1, 1, 0, -1, -1, -1, 0, 1 }[play.winddir];
+            var drift = new Vector3(x, y, 0) * play.windstr * 0.19f;
+            ShootAt(() => Target.transform.position - drift);
+        }
+    }
 
     /// <summary>The start-up: 1.5 s to the splash ad, which closes three seconds later.</summary>
     public void PastSplash() => Wait(5);
@@ -78,17 +103,22 @@ public sealed class Game : IDisposable
 
     /// <summary>
     /// Aims with the joystick, as a player does, at where the point will be when an arrow gets there
-    /// (0.4 s after the release), then shoots and waits until the shot is over.
+    /// (0.4 s after the release), then shoots and waits until the shot is over. A moving target is
+    /// shot just after it turns, so it does not turn again while the arrow flies.
     /// </summary>
     public void ShootAt(Func<Vector3> point)
     {
-        Vector3 before = point();
+        Vector3 before = point(), velocity = Vector3.zero;
+        int sinceTurn = -1;
         Do("press 100 100");
         for (int i = 0; i < 1000; i++)
         {
-            Vector3 now = point(), gap = now + (now - before) * 20 - Aim.position;
-            before = now;
-            if (Math.Abs(gap.x) < 0.01f && Math.Abs(gap.y) < 0.01f) break;
+            if (!Gm.shotButton.activeInHierarchy) return;
+            Vector3 now = point(), step = now - before, gap = now + step * 20 - Aim.position;
+            sinceTurn = Vector3.Dot(step, velocity) < 0 ? 0 : sinceTurn < 0 ? -1 : sinceTurn + 1;
+            (before, velocity) = (now, step);
+            bool steady = step.magnitude < 1e-5f || (sinceTurn >= 0 && sinceTurn < 30);
+            if (Math.Abs(gap.x) < 0.025f && Math.Abs(gap.y) < 0.025f && steady) break;
             Do($"drag {100 + 100 * Math.Clamp(gap.x / 0.06f, -1, 1)} {100 + 100 * Math.Clamp(gap.y / 0.06f, -1, 1)}");
         }
         Do("release");
