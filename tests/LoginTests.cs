@@ -106,24 +106,16 @@ public class LoginTests
     }
 
     [Fact]
-    public void DeviceLoginNeedsTheAgreementSwitchOn()
+    public void DeviceLoginNeedsTheAgreementSwitchOnAndLoadsTheDevicesLevels()
     {
         using var game = new Game();
         game.Do("ToggleChange.OnClick");
         game.Do("ButtonManager.OpenLogin");
         Assert.Equal("同意用户协议后才能登录", game.Tip);
         game.Do("ToggleChange.OnClick");
-        game.Do("ButtonManager.OpenLogin");
-        game.Wait(0.1f);
+        game.LoginWithLevels(1);
         Assert.Contains("canvas_home", game.Screens());
         Assert.Equal("玩家1", game.Token.nickname);
-
-        game.Token.updategk = 1;
-        game.Token.updatestarlv = 1;
-        game.Do("GetToken.UpdateGuanka");
-        game.Start();
-        game.Do("ButtonManager.OpenLogin");
-        game.Wait(0.1f);
         Assert.Equal(1, game.Token.currentoverlv);
     }
 
