@@ -15,7 +15,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger = true;
 
         internal virtual bool Overlaps(Collider other) => false;
     }

@@ -25,7 +25,7 @@ namespace StandIn
 
         public static int Frame { get; private set; }
         public static float Now => Frame * FrameTime;
-        public static bool Loading { get; private set; }
+        static bool loading;
         public static bool QuitRequested { get; internal set; }
 
         class Routine
@@ -44,13 +44,13 @@ namespace StandIn
             objects.Clear(); routines.Clear(); doomed.Clear(); posted.Clear(); touching.Clear();
             Frame = 0;
             QuitRequested = false;
-            Loading = true;
+            loading = true;
         }
 
         /// <summary>Wakes every active object of the loaded scene, as the engine does after loading it.</summary>
         public static void EndLoading()
         {
-            Loading = false;
+            loading = false;
             foreach (var behaviour in Behaviours()) Wake(behaviour);
         }
 
@@ -90,11 +90,6 @@ namespace StandIn
             stepping = false;
         }
 
-        public static void Run(float seconds)
-        {
-            for (int i = 0; i < Math.Round(seconds / FrameTime); i++) Step();
-        }
-
         /// <summary>The scene's objects, active or not, in the order they were made.</summary>
         public static List<GameObject> Objects() => objects.ToList();
 
@@ -117,12 +112,12 @@ namespace StandIn
 
         internal static void Added(Component component)
         {
-            if (component is MonoBehaviour behaviour && !Loading && cloning == 0) Wake(behaviour);
+            if (component is MonoBehaviour behaviour && !loading && cloning == 0) Wake(behaviour);
         }
 
         internal static void Activated(GameObject obj)
         {
-            if (Loading || !obj.inScene) return;
+            if (loading || !obj.inScene) return;
             foreach (var t in obj.transform.SelfAndDescendants())
                 foreach (var behaviour in t.gameObject.components.OfType<MonoBehaviour>().ToList()) Wake(behaviour);
         }
@@ -179,7 +174,6 @@ namespace StandIn
                 case WaitForSeconds wait: return Now - routine.since >= wait.seconds - FrameTime / 2;
                 case CustomYieldInstruction custom: return !custom.keepWaiting;
                 case AsyncOperation operation: return operation.isDone;
-                case Coroutine other: return other.finished;
                 default: return true;
             }
         }
@@ -196,11 +190,7 @@ namespace StandIn
             routine.frame = stepping ? Frame : Frame - 1;
         }
 
-        static void End(Routine routine)
-        {
-            routine.handle.finished = true;
-            routines.Remove(routine);
-        }
+        static void End(Routine routine) => routines.Remove(routine);
 
         internal static void Destroy(Object obj)
         {

@@ -18,7 +18,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => Engine.Clone(original, null, Quaternion.identity);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Engine.Clone(original, position, rotation);
         public static void Destroy(Object obj) => Engine.Destroy(obj);
-        public override string ToString() => name;
     }
 
     public sealed class GameObject : Object
@@ -86,7 +85,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
     }
@@ -191,10 +189,7 @@ namespace UnityEngine
         public Vector2 anchoredPosition;
     }
 
-    public class Coroutine
-    {
-        internal bool finished;
-    }
+    public class Coroutine { }
 
     public class YieldInstruction { }
 
@@ -204,16 +199,14 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
     }
 
+    /// <summary>The stand-in's requests are made when sent, so they are done when yielded.</summary>
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get; internal set; } = true;
+        public bool isDone => true;
     }
 }

@@ -62,7 +62,6 @@ namespace UnityEngine
         public override bool keepWaiting => false;
         public bool isDone => true;
         public string text => Encoding.UTF8.GetString(body);
-        public byte[] bytes => body;
         /// <summary>The downloaded image, or a blank texture when the download failed, as the engine gives.</summary>
         public Texture2D texture => new Texture2D { name = error == null ? "downloaded" : "blank", data = error == null ? body : new byte[0] };
         public void Dispose() { }
