@@ -99,6 +99,15 @@ public sealed class Game : IDisposable
         Wait(0.1f);
     }
 
+    /// <summary>Logs in with the levels before this one cleared, then starts it from the level select.</summary>
+    public void StartLevel(int level)
+    {
+        LoginWithLevels(Enumerable.Repeat(1, level - 1).ToArray());
+        Do("ButtonManager.ToChooseLevel");
+        for (int page = 1; page < (level + 27) / 28; page++) Do("ButtonManager.PageDown");
+        Do($"button_level{(level - 1) % 28 + 1}/LevelButtonEvent.OnClick");
+    }
+
     public Transform Aim => Engine.Objects().First(o => o.name == "MainCamera").transform;
 
     /// <summary>

@@ -51,9 +51,7 @@ public class LevelTests
     static Game AtLevelOne()
     {
         var game = new Game();
-        game.LoginWithLevels();
-        game.Do("ButtonManager.ToChooseLevel");
-        game.Do("button_level1/LevelButtonEvent.OnClick");
+        game.StartLevel(1);
         return game;
     }
 
@@ -101,9 +99,7 @@ public class LevelTests
     public void TheWindCarriesTheArrow()
     {
         using var game = new Game();
-        game.LoginWithLevels(Enumerable.Repeat(1, 20).ToArray());
-        game.Do("ButtonManager.ToChooseLevel");
-        game.Do("button_level21/LevelButtonEvent.OnClick");
+        game.StartLevel(21);
         var play = game.Scene.Get<PlayControl>();
         Assert.InRange(play.windstr, 0.1f, 1f);
         Assert.NotEqual("无风力", game.Gm.text_wind.text);
@@ -123,9 +119,7 @@ public class LevelTests
     public void MovingTargetsMoveAndCanBeHit(int level, System.Type kind)
     {
         using var game = new Game();
-        game.LoginWithLevels(Enumerable.Repeat(1, level - 1).ToArray());
-        game.Do("ButtonManager.ToChooseLevel");
-        game.Do($"button_level{level}/LevelButtonEvent.OnClick");
+        game.StartLevel(level);
         var target = game.Target;
         Assert.IsType(kind, target.GetComponent<MonoBehaviour>());
         var (position, rotation) = (target.transform.position, target.transform.rotation);
@@ -162,10 +156,7 @@ public class LevelTests
     public void PastTheLastLevelTheTipSaysSo()
     {
         using var game = new Game();
-        game.LoginWithLevels(Enumerable.Repeat(1, 149).ToArray());
-        game.Do("ButtonManager.ToChooseLevel");
-        for (int i = 0; i < 5; i++) game.Do("ButtonManager.PageDown");
-        game.Do("button_level10/LevelButtonEvent.OnClick");
+        game.StartLevel(150);
         Assert.Equal("第150关", game.Gm.text_level.text);
         game.Do("ButtonManager.PlayNext");
         Assert.Equal("已达到当前最高关卡", game.Tip);

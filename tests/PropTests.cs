@@ -13,9 +13,7 @@ public class PropTests
     public void EachPropSpendsOneOnScreenAndOnTheServerAndNothingWithNoneLeft()
     {
         using var game = new Game();
-        game.LoginWithLevels(Enumerable.Repeat(1, 20).ToArray());
-        game.Do("ButtonManager.ToChooseLevel");
-        game.Do("button_level21/LevelButtonEvent.OnClick");
+        game.StartLevel(21);
         var camera = game.Aim.GetComponent<Camera>();
         var play = game.Scene.Get<PlayControl>();
         float wind = play.windstr;
@@ -62,10 +60,8 @@ public class PropTests
     public void TheRewardVideoGivesThePropWithNoneLeftAndItsCloseIsRecorded()
     {
         using var game = new Game();
-        game.LoginWithLevels();
+        game.StartLevel(1);
         game.Do("BannerExample.LoadAndShowBanner");
-        game.Do("ButtonManager.ToChooseLevel");
-        game.Do("button_level1/LevelButtonEvent.OnClick");
         game.Do("ButtonManager.TowMirror");
         game.Do("ButtonManager.TowMirror");
         game.Do("RewardVideo.ShowRewardVideoAd");
