@@ -70,18 +70,16 @@ namespace StandIn
         public static void Step()
         {
             stepping = true;
-            foreach (var behaviour in Behaviours().Where(b => !b.started).ToList())
+            foreach (var behaviour in Behaviours().Where(b => !b.started))
                 if (Live(behaviour)) { behaviour.started = true; Call(behaviour, "Start"); }
             foreach (var (at, action) in posted.Where(p => p.at <= Now + FrameTime / 2).ToList())
             {
                 posted.Remove((at, action));
                 Guard(action);
             }
-            foreach (var behaviour in Behaviours().Where(b => b.started).ToList())
-                if (Live(behaviour)) Call(behaviour, "FixedUpdate");
+            Send("FixedUpdate");
             Physics();
-            foreach (var behaviour in Behaviours().Where(b => b.started).ToList())
-                if (Live(behaviour)) Call(behaviour, "Update");
+            Send("Update");
             foreach (var routine in routines.ToList())
                 if (routine.frame < Frame && Ready(routine)) Advance(routine);
             foreach (var obj in doomed.ToList()) Remove(obj);
@@ -94,7 +92,7 @@ namespace StandIn
         public static List<GameObject> Objects() => objects.ToList();
 
         /// <summary>Every script on the scene's objects, active or not.</summary>
-        public static List<MonoBehaviour> Scripts() => Behaviours().ToList();
+        public static List<MonoBehaviour> Scripts() => Behaviours();
 
         /// <summary>Sends a message to every active script, as the engine sends OnApplicationPause.</summary>
         public static void Broadcast(string message, object value)
@@ -104,7 +102,14 @@ namespace StandIn
 
         internal static IEnumerable<GameObject> SceneObjects() => objects.Where(o => o.activeInHierarchy).ToList();
 
-        static IEnumerable<MonoBehaviour> Behaviours() => objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+        static List<MonoBehaviour> Behaviours() => objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+
+        // Calls a message on every started script that is still live when its turn comes.
+        static void Send(string message)
+        {
+            foreach (var behaviour in Behaviours().Where(b => b.started))
+                if (Live(behaviour)) Call(behaviour, message);
+        }
 
         static bool Live(MonoBehaviour b) => !b.destroyed && b.enabled && b.gameObject.inScene && b.gameObject.activeInHierarchy;
 
