@@ -79,7 +79,7 @@ public class BannerExample : MonoBehaviour
         public void OnAdExposured()
         {
             // Each exposure is reported once to GetToken through the outer component.
-            bannerExample.AddAdvert(2, 2, "YOUR_BANNER_POS_ID");
+            bannerExample.AddAdvert(2, 2, Constants.bannerPosId);
             string msg = "OnAdExposured";
             ToastPlugin.ToastHelper.ShowToast(msg, false);
             Debug.unityLogger.Log(Constants.tagForLog, msg);

@@ -189,7 +189,7 @@ public class GetToken : MonoBehaviour
     }
     public static string GetAndroidID()
     {
-        string androiID = "none";
+        string androiID = "";
         if (String.IsNullOrEmpty(androiID))
         {
             androiID = "none";
@@ -251,9 +251,10 @@ public class GetToken : MonoBehaviour
         {
             string returnStr = www.text;
             Debug.Log("登录" + returnStr);
-            JObject json = (JObject)JsonConvert.DeserializeObject(returnStr);
-            code = int.Parse(json["code"].ToString());//返回码
-            string message = json["message"].ToString();                     //返回消息
+            JObject json = null;
+            try { json = JsonConvert.DeserializeObject(returnStr) as JObject; } catch (JsonException) { }
+            code = int.Parse(json?["code"]?.ToString() ?? "0");//返回码
+            string message = json?["message"]?.ToString() ?? "请连接网络";                     //返回消息
             if (code == 200)
             {
                 token = json["data"]["token"].ToString();
@@ -366,16 +367,17 @@ public class GetToken : MonoBehaviour
         {
             string returnStr = www.text;
             Debug.Log(www.text);
-            JObject json = (JObject)JsonConvert.DeserializeObject(returnStr);
-            string responsecode = json["code"].ToString();                          //返回码
-            string message = json["message"].ToString();                          //返回消息
+            JObject json = null;
+            try { json = JsonConvert.DeserializeObject(returnStr) as JObject; } catch (JsonException) { }
+            string responsecode = json?["code"]?.ToString() ?? "0";                          //返回码
+            string message = json?["message"]?.ToString() ?? "请连接网络";                          //返回消息
             code = int.Parse(responsecode);
             if (code == 200)
             {
                 gameManager.RegisterSuccess();
                 gameManager.CloseLoad();
                 PlayerPrefs.SetString("userphone", account);
-                PlayerPrefs.SetString("password", password);
+                PlayerPrefs.SetString("password", Encryption(password + "YOUR_PASSWORD_SALT"));
             }
             else
             {
@@ -422,7 +424,8 @@ public class GetToken : MonoBehaviour
         Debug.Log("自动登录账号" + account);
         if (account.Length != 0 && password.Length != 0)
         {
-            StartCoroutine(Login(getloginByToken));
+            // A saved password is already the salted hash that the server checks.
+            StartCoroutine(Login(getloginByToken, PlayerPrefs.HasKey("password")));
         }
         else
         {
@@ -435,7 +438,7 @@ public class GetToken : MonoBehaviour
         gameManager.QuitLogin();
     }
 
-    IEnumerator Login(string url)
+    IEnumerator Login(string url, bool hashed = false)
     {
         string setaccount = account;
         string setpassword = password;
@@ -456,7 +459,7 @@ public class GetToken : MonoBehaviour
             // 将得到的字符串使用十六进制类型格式。格式后的字符是小写的字母，如果使用大写（X）则格式后的字符是大写字符 
             builder.Append(buffer[i].ToString("X2"));
         }
-        password = builder.ToString();
+        password = hashed ? setpassword : builder.ToString();
         //加密后的密码  
 
         MD5 md52 = MD5.Create();                      //实例化一个md5对像                                       //password这个字符串
@@ -509,15 +512,16 @@ public class GetToken : MonoBehaviour
         {
             string returnStr = www.text;
             Debug.Log("登录" + returnStr);
-            JObject json = (JObject)JsonConvert.DeserializeObject(returnStr);
-            string responsecode = json["code"].ToString();                          //返回码
-            string message = json["message"].ToString();                          //返回消息
+            JObject json = null;
+            try { json = JsonConvert.DeserializeObject(returnStr) as JObject; } catch (JsonException) { }
+            string responsecode = json?["code"]?.ToString() ?? "0";                          //返回码
+            string message = json?["message"]?.ToString() ?? "请连接网络";                          //返回消息
             code = int.Parse(responsecode);
             if (code == 200)
             {
                 token = json["data"]["token"].ToString();
                 PlayerPrefs.SetString("userphone", setaccount);
-                PlayerPrefs.SetString("password", setpassword);
+                PlayerPrefs.SetString("password", password);
 
                 gameManager.CloseLoad();
                 gameManager.LoginSuccess();
@@ -533,6 +537,7 @@ public class GetToken : MonoBehaviour
                 gameManager.CloseLoad();
             }
             www.Dispose();
+            password = setpassword; // the field keeps the password as typed (or saved), so a retry hashes it afresh
         }
     }
     //微信登陆
@@ -621,6 +626,7 @@ public class GetToken : MonoBehaviour
                 Debug.Log("登录失败");
             }
         }
+        request.Dispose();
     }
 
     //游客登录
@@ -677,9 +683,10 @@ public class GetToken : MonoBehaviour
         {
             string returnStr = www.text;
             Debug.Log("游客登录" + returnStr);
-            JObject json = (JObject)JsonConvert.DeserializeObject(returnStr);
-            string responsecode = json["code"].ToString();                          //返回码
-            string message = json["message"].ToString();                          //返回消息
+            JObject json = null;
+            try { json = JsonConvert.DeserializeObject(returnStr) as JObject; } catch (JsonException) { }
+            string responsecode = json?["code"]?.ToString() ?? "0";                          //返回码
+            string message = json?["message"]?.ToString() ?? "请连接网络";                          //返回消息
             code = int.Parse(responsecode);
             if (code == 200)
             {
@@ -848,6 +855,7 @@ public class GetToken : MonoBehaviour
                 isxinshou = 1;
                 PlayerPrefs.SetInt("isxinshou",isxinshou);
             }
+            www.Dispose();
         }
     }
     /// <summary>
@@ -1100,6 +1108,7 @@ public class GetToken : MonoBehaviour
           
             propptype = int.Parse(json["data"]["dj"].ToString());
             fight.WinReward();
+            www.Dispose();
         }
     }
     /// <summary>
@@ -1436,7 +1445,7 @@ public class GetToken : MonoBehaviour
                     {
                         propptype = int.Parse(json["data"]["dj"].ToString());
                         fight.WinReward();
-                        score3 = foescore[0] + foescore[1] + foescore[2] + foescore[3] + foescore[4];//使用数组方式存储
+                        score3 = foescore.Take(Mlist.Count).Sum();//只加本轮的得分
                         fight.TheRoundFoe();
                     }
                     else if(lunshu !=3)
@@ -1853,6 +1862,7 @@ public class GetToken : MonoBehaviour
                 Debug.Log("获取用户是否成年失败" + message);
             }
         }
+        request.Dispose();
     }
     public void ReadyToLogin(string info)
     {
@@ -1934,6 +1944,7 @@ public class GetToken : MonoBehaviour
             }
           
         }
+        request.Dispose();
     }
 
     #endregion

@@ -31,9 +31,9 @@ public class HttpJudge : MonoBehaviour
         h-= Time.deltaTime;
         if (h < 0)
         {
-            // Each firing adds another chain on top of the ones delayPrint already restarts, so
-            // the number of running chains keeps growing.
-            StartCoroutine(delayPrint());
+            // Each firing stops the running chain and starts it afresh, so only one chain runs.
+            StopCoroutine("delayPrint");
+            StartCoroutine("delayPrint");
             h = 3;
         }
        
@@ -48,16 +48,14 @@ public class HttpJudge : MonoBehaviour
         yield return new WaitForSeconds(1);
        
         // 判断是否联网
-        if (Application.internetReachability == NetworkReachability.NotReachable)
+        if (Application.internetReachability == NetworkReachability.NotReachable || !IsConnectedInternet())
         {
             gameManager.HttpError();
             
         }
-        // The result is discarded; only the reachability test above reports errors.
-        IsConnectedInternet();
 
 
-        // Reschedules itself, so every chain repeats about once a second for the life of the
+        // Reschedules itself, so the chain repeats about once a second for the life of the
         // object.
         StartCoroutine("delayPrint");
 

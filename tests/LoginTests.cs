@@ -69,8 +69,15 @@ public class LoginTests
         Assert.Equal("账号或密码错误", game.Tip);
         Assert.Contains("canvas_login", game.Screens());
 
+        // The server can't be reached: the tip asks for the network, and a retry without retyping logs in.
+        string url = game.Token.theURL;
+        game.Token.theURL = "http://localhost:1";
         game.Do("type GameManager.password_login secret123");
         game.Do("ButtonManager.Login");
+        Assert.Equal("请连接网络", game.Tip);
+        Assert.DoesNotContain("canvas_load", game.Screens());
+        game.Token.theURL = url;
+        game.Do("GetToken.Login");
         game.Wait(0.1f);
         Assert.Contains("canvas_home", game.Screens());
         Assert.Equal(new[] { 1, 1, 1, 1, 1 }, new[] { game.Gm.prop1nub, game.Gm.prop2nub, game.Gm.prop3nub, game.Gm.prop4nub, game.Gm.prop5nub });
@@ -81,8 +88,10 @@ public class LoginTests
     public void LoginShowsTheLevelsClearedOnTheServer()
     {
         using var game = Registered();
+        Assert.NotEqual("secret123", PlayerPrefs.GetString("password", ""));
         game.Do("ButtonManager.Login");
         game.Wait(0.1f);
+        Assert.NotEqual("secret123", PlayerPrefs.GetString("password", ""));
         game.Token.updategk = 1;
         game.Token.updatestarlv = 2;
         game.Token.updategkvalue = 21;

@@ -32,6 +32,7 @@ namespace StandIn
         {
             public MonoBehaviour owner;
             public IEnumerator body;
+            public string name;
             public object waitingOn;
             public float since;
             public int frame;
@@ -163,9 +164,9 @@ namespace StandIn
             }
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator body)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator body, string name = null)
         {
-            var routine = new Routine { owner = owner, body = body };
+            var routine = new Routine { owner = owner, body = body, name = name };
             routines.Add(routine);
             Advance(routine);
             return routine.handle;
@@ -196,6 +197,8 @@ namespace StandIn
         }
 
         static void End(Routine routine) => routines.Remove(routine);
+
+        internal static void StopCoroutine(MonoBehaviour owner, string name) => routines.RemoveAll(r => r.owner == owner && r.name == name);
 
         internal static void Destroy(Object obj)
         {

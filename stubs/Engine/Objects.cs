@@ -101,7 +101,10 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 
         public Coroutine StartCoroutine(string methodName) =>
-            StartCoroutine((IEnumerator)Engine.FindMethod(GetType(), methodName, 0).Invoke(this, null));
+            Engine.StartCoroutine(this, (IEnumerator)Engine.FindMethod(GetType(), methodName, 0).Invoke(this, null), methodName);
+
+        /// <summary>Stops this object's coroutines that were started by that method name.</summary>
+        public void StopCoroutine(string methodName) => Engine.StopCoroutine(this, methodName);
     }
 
     public class Transform : Component
