@@ -302,7 +302,7 @@ public class Backups : MonoBehaviour
             {
                 mystar1.SetActive(true);
                 roundwin.SetActive(true);
-                StartCoroutine(Wait1());
+                StartCoroutine(theround < 3 ? Wait1() : Wait2());
                 //赢
             }
             else if (my_star == 2)
@@ -322,7 +322,7 @@ public class Backups : MonoBehaviour
                 foestar1.SetActive(true);
                 roundlose.SetActive(true);
                 isnotShowCount = true;//在赢了一小局的时候不显示下一局倒计时
-                StartCoroutine(Wait1());
+                StartCoroutine(theround < 3 ? Wait1() : Wait2());
             }
             else if (foe_star == 2)
             {
@@ -408,7 +408,7 @@ public class Backups : MonoBehaviour
         gameManager.FightOver();
         gameManager.DestroyAll();
         //出现结束画面
-        if (my_star==2)
+        if (my_star > foe_star)
         {
             youwin.gameObject.SetActive(true);
             youlose.gameObject.SetActive(false);
@@ -452,7 +452,7 @@ public class Backups : MonoBehaviour
             }
 
         }
-        else if(foe_star==2)
+        else if(foe_star > my_star)
         {
             youwin.gameObject.SetActive(false);
             youlose.gameObject.SetActive(true);

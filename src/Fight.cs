@@ -341,6 +341,7 @@ public class Fight : MonoBehaviour {
         toShowStatus.gameObject.SetActive(false);
         RoundScore();
         hadshot_foeinmy = 0;
+        isFoeOK = false;
         
         roundwin.SetActive(false);
         roundtie.SetActive(false);
@@ -395,6 +396,7 @@ public class Fight : MonoBehaviour {
                 isStartAI = true;
             }
             iscountdown = true;
+            thecountdown = 45;
             theround++;
         }
         // This also runs after round 3, so the round banner shows again and the per-round counters
@@ -464,8 +466,6 @@ public class Fight : MonoBehaviour {
     //星星
     void ShowStar() {
 
-        // Only 0 to 2 wins are handled, because the stars are redrawn before the round-3 outcome
-        // is shown.
         if (mywin == 0) {
             mystar1.SetActive(false);
             mystar2.SetActive(false);
@@ -480,6 +480,9 @@ public class Fight : MonoBehaviour {
             mystar1.SetActive(true);
             mystar2.SetActive(true);
             mystar3.SetActive(false);
+        }
+        else if (mywin == 3) {
+            mystar3.SetActive(true);
         }
 
         if (foewin == 0) {
@@ -496,6 +499,9 @@ public class Fight : MonoBehaviour {
             foestar1.SetActive(true);
             foestar2.SetActive(true);
             foestar3.SetActive(false);
+        }
+        else if (foewin == 3) {
+            foestar3.SetActive(true);
         }
     }
     //开始固定对战
@@ -592,8 +598,8 @@ public class Fight : MonoBehaviour {
         my_score += addscore;
         score_my.text = my_score.ToString();
         
-        // A score is reported to the server only when no computer opponent is running.
-        if (!isStartAI) {
+        // A score is reported to the server only in a match against another player.
+        if (!isAiThisFight) {
             
             gettoken.lunshu = theround;
             gettoken.fenshu = addscore;

@@ -66,6 +66,36 @@ public class FightTests
         Assert.Equal("第2回合", game.Fight.round.text);
         Assert.Equal("0", game.Fight.score_my.text);
         Assert.Equal(landed > 0, game.Fight.foestar1.activeSelf);
+        game.Wait(10);
+        Assert.Equal("第2回合", game.Fight.round.text);
+        Assert.Equal(4, Debug.Lines.Count(l => l.StartsWith("提交对战进度")));
+    }
+
+    [Fact]
+    public void AfterARoundRunsOutTheNextStillWaitsForTheOtherPlayersArrows()
+    {
+        using var game = new Game();
+        game.LoginWithLevels();
+        game.Do("ButtonManager.FixFight");
+        var other = new Client(game.Server, "other-phone");
+        string room = (string)other.Post("/api/sjscore/entermatching", ("roomcode", ""), ("difficulty", "1"))["data"]["roomcode"];
+        void Arrows(int round)
+        {
+            for (int i = 0; i < 4; i++)
+                other.Post("/api/sjscore/updatePvpUsetInfo", ("roomcode", room), ("lunshu", round.ToString()), ("difficulty", "1"),
+                    ("fenshu", "5"), ("x", "0.27"), ("y", "0"), ("z", "-70"), ("state", "False"));
+        }
+        game.Wait(7.5f);
+        Assert.True(game.Fight.isinfight);
+        Arrows(1);
+        game.Wait(60);
+        Assert.Equal("第2回合", game.Fight.round.text);
+        for (int i = 0; i < 4; i++) game.ShootAt(() => game.Target.transform.position);
+        game.Wait(10);
+        Assert.Equal("第2回合", game.Fight.round.text);
+        Arrows(2);
+        game.Wait(25);
+        Assert.Equal("第3回合", game.Fight.round.text);
     }
 
     [Fact]
