@@ -21,9 +21,8 @@ public class FrameAnimtion3D : MonoBehaviour {
 
 	void Start () {
 		animImg = this.GetComponent<Image> ();
-		// Playback does not start on load even when isPlayOnLoad is set; only Play starts it.
 		if (isPlayOnLoad == true) {
-			isPlaying = false;
+			isPlaying = true;
 		}
 	}
 

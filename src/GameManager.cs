@@ -895,9 +895,9 @@ public class GameManager : MonoBehaviour
             gettoken.UpdateGuanka();
             playControl.isClick = true;
             DelayGameSuccess();
-            // Unlocks the level after the one just cleared and saves it locally, overwriting any
-            // higher stored value.
-            bestlv = lv+1;
+            // Unlocks the level after the one just cleared and saves it locally, keeping a higher
+            // stored value.
+            bestlv = Mathf.Max(bestlv, lv+1);
             PlayerPrefs.SetInt("bestlv", bestlv);
         }
         else if (isThis)
@@ -1072,7 +1072,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void PlayUp()
     {
-        lv--;
+        lv = Mathf.Max(lv - 1, 1);
         shotButton.SetActive(true);
         playControl.isClick = true;
         canvas_gaemover.SetActive(false);

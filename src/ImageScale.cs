@@ -5,7 +5,7 @@ using UnityEngine;
 public class ImageScale : MonoBehaviour
 {
     /// <summary>
-    /// Both flags set the same scale of 0.1, so the result is identical in either phase.
+    /// Scale-up holds the image 0.1 larger for its half second; scale-down brings it back to 1.
     /// </summary>
     bool isscaleup = false;
     bool isscaledown = false;
@@ -14,8 +14,7 @@ public class ImageScale : MonoBehaviour
     void Start()
     {
         
-        // Calling an iterator method without StartCoroutine runs none of its body.
-        ScaleUp();
+        StartCoroutine(ScaleUp());
         
     }
 
@@ -25,11 +24,11 @@ public class ImageScale : MonoBehaviour
         
         if (isscaleup)
         {
-            transform.GetComponent<RectTransform>().localScale = Vector3.one * 0.1f;
+            transform.GetComponent<RectTransform>().localScale = Vector3.one * 1.1f;
         }
         if (isscaledown)
         {
-            transform.GetComponent<RectTransform>().localScale = Vector3.one * 0.1f;
+            transform.GetComponent<RectTransform>().localScale = Vector3.one;
         }
     }
     public void ScaleControl()
@@ -41,7 +40,7 @@ public class ImageScale : MonoBehaviour
 
 
     /// <summary>
-    /// Holds the scale at 0.1 for 0.5 s, then hands over to ScaleDown for another 0.5 s.
+    /// Grows the image for 0.5 s, then hands over to ScaleDown for another 0.5 s.
     /// </summary>
     IEnumerator ScaleUp()
     {

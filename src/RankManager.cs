@@ -37,6 +37,7 @@ public class RankManager : MonoBehaviour
         // ranknub must not exceed 10 or the lengths of the row arrays and rank lists.
         for (int i = 0; i < getToken.ranknub; i++)
         {
+            rank.transform.GetChild(i).gameObject.SetActive(true);
             StartCoroutine(RankHead(getToken.rankhead[i], i));
             username[i].text= getToken.ranknickname[i];
             through[i].text= string.Format("通关数：{0}", getToken.rankthrough[i]);

@@ -145,6 +145,11 @@ public class LevelTests
         Assert.Equal("0/15", game.Gm.text_score.text);
         game.Do("ButtonManager.PlayUp");
         Assert.Equal("第1关", game.Gm.text_level.text);
+        for (int i = 0; i < 3; i++) game.ShootAt(() => game.Target.transform.position + new Vector3(2, 0, 0));
+        game.Do("ButtonManager.PlayUp");
+        Assert.Equal("第1关", game.Gm.text_level.text);
+        Assert.Equal("0/3", game.Gm.text_levelInfor.text);
+        Assert.DoesNotContain("canvas_gaemover", game.Screens());
         game.Do("ButtonManager.BackLevel");
         Assert.Contains("canvas_level", game.Screens());
         Assert.DoesNotContain("canvas_game", game.Screens());

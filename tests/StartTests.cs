@@ -14,6 +14,7 @@ public class StartTests
         Assert.False(game.Gm.isvisitor);
         Assert.Equal(new[] { "canvas_enter" }, game.Screens());
         game.Wait(1.6f);
+        Assert.Equal("draw3", game.Scene.Get<PlayControl>().readtoshot.GetComponent<UnityEngine.UI.Image>().sprite.name);
         Assert.Contains("[ad] splash shown: " + Constants.splashPosId, Debug.Lines);
         Assert.DoesNotContain("canvas_privacyclause_open", game.Screens());
         game.Wait(3.4f);

@@ -89,6 +89,7 @@ namespace UnityEngine
     {
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
+        public static int Max(int a, int b) => a > b ? a : b;
     }
 
     public static class Random
