@@ -168,6 +168,13 @@ public class GetToken : MonoBehaviour
         }
     }
     /// <summary>
+    /// The reply as a JSON object, or null when it is empty or no JSON object (the server could not be reached).
+    /// </summary>
+    static JObject ReadReply(string reply)
+    {
+        try { return JsonConvert.DeserializeObject(reply) as JObject; } catch (JsonException) { return null; }
+    }
+    /// <summary>
     /// MD5加密
     /// </summary>
     /// <param name="toMD5"></param>
@@ -251,8 +258,7 @@ public class GetToken : MonoBehaviour
         {
             string returnStr = www.text;
             Debug.Log("登录" + returnStr);
-            JObject json = null;
-            try { json = JsonConvert.DeserializeObject(returnStr) as JObject; } catch (JsonException) { }
+            JObject json = ReadReply(returnStr);
             code = int.Parse(json?["code"]?.ToString() ?? "0");//返回码
             string message = json?["message"]?.ToString() ?? "请连接网络";                     //返回消息
             if (code == 200)
@@ -367,8 +373,7 @@ public class GetToken : MonoBehaviour
         {
             string returnStr = www.text;
             Debug.Log(www.text);
-            JObject json = null;
-            try { json = JsonConvert.DeserializeObject(returnStr) as JObject; } catch (JsonException) { }
+            JObject json = ReadReply(returnStr);
             string responsecode = json?["code"]?.ToString() ?? "0";                          //返回码
             string message = json?["message"]?.ToString() ?? "请连接网络";                          //返回消息
             code = int.Parse(responsecode);
@@ -512,8 +517,7 @@ public class GetToken : MonoBehaviour
         {
             string returnStr = www.text;
             Debug.Log("登录" + returnStr);
-            JObject json = null;
-            try { json = JsonConvert.DeserializeObject(returnStr) as JObject; } catch (JsonException) { }
+            JObject json = ReadReply(returnStr);
             string responsecode = json?["code"]?.ToString() ?? "0";                          //返回码
             string message = json?["message"]?.ToString() ?? "请连接网络";                          //返回消息
             code = int.Parse(responsecode);
@@ -683,8 +687,7 @@ public class GetToken : MonoBehaviour
         {
             string returnStr = www.text;
             Debug.Log("游客登录" + returnStr);
-            JObject json = null;
-            try { json = JsonConvert.DeserializeObject(returnStr) as JObject; } catch (JsonException) { }
+            JObject json = ReadReply(returnStr);
             string responsecode = json?["code"]?.ToString() ?? "0";                          //返回码
             string message = json?["message"]?.ToString() ?? "请连接网络";                          //返回消息
             code = int.Parse(responsecode);
