@@ -4,8 +4,8 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-// Jobs 19 to 25: duels against the computer and another player, cancelling, again, running out of
-// time, the app sent to the background, and the rank list.
+// Duels against the computer and another player, cancelling, again, running out of time, the app
+// sent to the background, and the rank list.
 public class FightTests
 {
     static Game Matching(string duel)

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 10 to 16: level select, playing a level, moving targets, the level buttons and props.
+// Level select, playing a level, moving targets, the level buttons and props.
 public class LevelTests
 {
     static bool On(GameObject button, int child) => button.transform.GetChild(child).gameObject.activeSelf;

@@ -3,7 +3,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-// Jobs 3 to 9 and 28: register, the ways to log in, switching account, the guide.
+// Register, the ways to log in, switching account, the guide.
 public class LoginTests
 {
     static void Fill(Game game, string phone, string password, string again, string email)

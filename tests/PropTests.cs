@@ -3,7 +3,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-// Jobs 16 to 18: props in a level, the reward video for a prop, the banner.
+// Props in a level, the reward video for a prop, the banner.
 public class PropTests
 {
     static int[] ServerProps(Game game) =>

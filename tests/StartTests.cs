@@ -3,7 +3,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1, 2, 26, 27 and 29: start, first-run agreements, settings screens, no network, quit.
+// Start, first-run agreements, settings screens, no network, quit.
 public class StartTests
 {
     [Fact]
