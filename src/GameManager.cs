@@ -569,14 +569,14 @@ public class GameManager : MonoBehaviour
         // values to be real. In Start, the first call runs before JsonRead and reads zeros.
         windlv = wind[lv - 1];
 
-        text_score.text = string.Format(score + "/" + cstar[lv - 1], "");
+        text_score.text = score + "/" + cstar[lv - 1];
        
         star1.gameObject.SetActive(false);
         star2.gameObject.SetActive(false);
         star3.gameObject.SetActive(false);
 
         text_level.text = string.Format("第{0}关", lv);
-        text_levelInfor.text = string.Format(shot + "/" +arrowNub[lv - 1], "");
+        text_levelInfor.text = shot + "/" +arrowNub[lv - 1];
         isHit = false;
     }
 
@@ -598,25 +598,25 @@ public class GameManager : MonoBehaviour
     {
         string dataStr = "";
         //获取Resouces下的json
-        TextAsset aliceAsset = Resources.Load<TextAsset>("MapInfor");
-        dataStr = aliceAsset.text;
+        TextAsset mapAsset = Resources.Load<TextAsset>("MapInfor");
+        dataStr = mapAsset.text;
 
-        JObject jo1 = (JObject)JsonConvert.DeserializeObject(dataStr);
-        JArray cngSettingss = JArray.Parse(jo1["data"].ToString());
-        for(int i = 0;i < cngSettingss.Count;i++)
+        JObject mapJson = (JObject)JsonConvert.DeserializeObject(dataStr);
+        JArray levels = JArray.Parse(mapJson["data"].ToString());
+        for(int i = 0;i < levels.Count;i++)
         {
-            JObject stbusinessJo1 = JObject.Parse(cngSettingss[i].ToString());
+            JObject levelJson = JObject.Parse(levels[i].ToString());
             // int.Parse and float.Parse throw on a missing or malformed field, which aborts
             // loading for every later level.
-            level[i] = int.Parse(stbusinessJo1["level"].ToString());
-            position[i] = stbusinessJo1["position"].ToString();
-            astar[i] = int.Parse(stbusinessJo1["astar"].ToString());
-            bstar[i] = int.Parse(stbusinessJo1["bstar"].ToString());
-            cstar[i] = int.Parse(stbusinessJo1["cstar"].ToString());
-            arrowNub[i] = int.Parse(stbusinessJo1["arrownub"].ToString());
-            wind[i] = int.Parse(stbusinessJo1["wind"].ToString());
-            targettype[i] = int.Parse(stbusinessJo1["target"].ToString());
-            movespeed[i] = float.Parse(stbusinessJo1["movespeed"].ToString());
+            level[i] = int.Parse(levelJson["level"].ToString());
+            position[i] = levelJson["position"].ToString();
+            astar[i] = int.Parse(levelJson["astar"].ToString());
+            bstar[i] = int.Parse(levelJson["bstar"].ToString());
+            cstar[i] = int.Parse(levelJson["cstar"].ToString());
+            arrowNub[i] = int.Parse(levelJson["arrownub"].ToString());
+            wind[i] = int.Parse(levelJson["wind"].ToString());
+            targettype[i] = int.Parse(levelJson["target"].ToString());
+            movespeed[i] = float.Parse(levelJson["movespeed"].ToString());
         }
         if (string.IsNullOrEmpty(dataStr))
         {
@@ -643,24 +643,20 @@ public class GameManager : MonoBehaviour
                 isrorate = false;
                 // position is a 1-based slot number stored as a string, so "1" selects
                 // targetpos[0].
-                GameObject a = Instantiate(targetprefab, targetpos[int.Parse(position[lv - 1]) - 1].transform.position, targetprefab.transform.rotation);
-                a.GetComponent<CameraControl>();
+                Instantiate(targetprefab, targetpos[int.Parse(position[lv - 1]) - 1].transform.position, targetprefab.transform.rotation);
                 break;
             case 2:
                 isrorate = false;
-                GameObject b = Instantiate(targetUDprefab, targetpos[int.Parse(position[lv - 1]) - 1].transform.position, targetUDprefab.transform.rotation);
-                b.GetComponent<CameraControl>();
+                Instantiate(targetUDprefab, targetpos[int.Parse(position[lv - 1]) - 1].transform.position, targetUDprefab.transform.rotation);
                 break;
             case 3:
                 isrorate = false;
-                GameObject c = Instantiate(targetLRprefab, targetpos[int.Parse(position[lv - 1]) - 1].transform.position, targetLRprefab.transform.rotation);
-                c.GetComponent<CameraControl>();
+                Instantiate(targetLRprefab, targetpos[int.Parse(position[lv - 1]) - 1].transform.position, targetLRprefab.transform.rotation);
                 break;
             case 4:
                 // isrorate is set only for the rotating target type.
                 isrorate = true;
-                GameObject d = Instantiate(targetRotate, targetpos[int.Parse(position[lv - 1]) - 1].transform.position, targetRotate.transform.rotation);
-                d.GetComponent<CameraControl>();
+                Instantiate(targetRotate, targetpos[int.Parse(position[lv - 1]) - 1].transform.position, targetRotate.transform.rotation);
                 break;
         }
         // Must run after the Instantiate above so the new target can be found by its tag.
@@ -810,28 +806,28 @@ public class GameManager : MonoBehaviour
             star1.gameObject.SetActive(true);
             star2.gameObject.SetActive(true);
             star3.gameObject.SetActive(true);
-            text_score.text = string.Format(score + "/" + astar[lv - 1], "");
+            text_score.text = score + "/" + astar[lv - 1];
         }
         else if (score < astar[lv - 1] && score >= bstar[lv - 1])
         {
             star1.gameObject.SetActive(true);
             star2.gameObject.SetActive(true);
             star3.gameObject.SetActive(false);
-            text_score.text = string.Format(score + "/" + astar[lv - 1], "");
+            text_score.text = score + "/" + astar[lv - 1];
         }
         else if (score < bstar[lv - 1] && score >= cstar[lv - 1])
         {
             star1.gameObject.SetActive(true);
             star2.gameObject.SetActive(false);
             star3.gameObject.SetActive(false);
-            text_score.text = string.Format(score + "/" + bstar[lv - 1], "");
+            text_score.text = score + "/" + bstar[lv - 1];
         }
         else
         {
             star1.gameObject.SetActive(false);
             star2.gameObject.SetActive(false);
             star3.gameObject.SetActive(false);
-            text_score.text = string.Format(score + "/" + cstar[lv - 1], "");
+            text_score.text = score + "/" + cstar[lv - 1];
         }
         JudgeSuccess();
     }
@@ -863,7 +859,7 @@ public class GameManager : MonoBehaviour
     {
         ishaveshot = true;
         shot += 1;
-        text_levelInfor.text = string.Format(shot + "/" + arrowNub[lv - 1], "");
+        text_levelInfor.text = shot + "/" + arrowNub[lv - 1];
     }
 
     /// <summary>
@@ -993,8 +989,6 @@ public class GameManager : MonoBehaviour
         // values leave the previous text.
         switch (playControl.winddir)
         {
-            default:
-                break;
             case 0:
                 text_wind.text = "无风力";
                 break;
@@ -1292,9 +1286,8 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void HttpError()
     {
-        // string.Format with a plain message and no placeholders returns the message unchanged.
         isShowTips = true;
-        tip.text = string.Format("请连接网络", "");
+        tip.text = "请连接网络";
     }
     /// <summary>
     /// 注册两次密码不一致
@@ -1302,7 +1295,7 @@ public class GameManager : MonoBehaviour
     public void PasswordAgainError()
     {
         isShowTips = true;
-        tip.text = string.Format("两次密码不一致", "");
+        tip.text = "两次密码不一致";
     }
 
     public void LoginRegisterError()
@@ -1492,8 +1485,6 @@ public class GameManager : MonoBehaviour
         // UseScoreBuff, and other values grant nothing.
         switch (gettoken.propptype)
         {
-            default:
-                break;
             case 5:
                 prop1nub++;
                 UpdateProp();
