@@ -175,16 +175,16 @@ public class Fight : MonoBehaviour {
             isMYOK = false;
             isFoeOK = false;
             iscountdown = false;
-            countdown.text = string.Format("正在结算中......");
+            countdown.text = "正在结算中......";
             toShowStatus.gameObject.SetActive(true);
-            toShowStatus.text = string.Format("正在结算中......");
+            toShowStatus.text = "正在结算中......";
             StartCoroutine(WaitForOver());
         }
         else if (isMYOK && !isFoeOK && !isinShot) {
             iscountdown = false;
-            countdown.text = string.Format("正在结算......");
+            countdown.text = "正在结算......";
             toShowStatus.gameObject.SetActive(true);
-            toShowStatus.text = string.Format("正在结算中......");
+            toShowStatus.text = "正在结算中......";
         }
         // While a real match is in progress, the match result is polled from the server every 3
         // seconds.
@@ -260,9 +260,9 @@ public class Fight : MonoBehaviour {
                     }
 
                     iscountdown = false;
-                    countdown.text = string.Format("正在结算......");
+                    countdown.text = "正在结算......";
                     toShowStatus.gameObject.SetActive(true);
-                    toShowStatus.text = string.Format("正在结算中......");
+                    toShowStatus.text = "正在结算中......";
                     playControl.isClick = true;
                     StartCoroutine(WaitForOver());
                     
@@ -285,9 +285,8 @@ public class Fight : MonoBehaviour {
                 successcount = 1f;
                 successcountdown--;
                 fightcountdown.text = successcountdown.ToString();
-                // Comparing the int against 0f is an ordinary numeric comparison. The fight starts
-                // when the 3-second countdown reaches zero.
-                if (successcountdown == 0f) {
+                // The fight starts when the 3-second countdown reaches zero.
+                if (successcountdown == 0) {
                     issuccesscountdowm = false;
                     UpdateStart();
                     StartCoroutine(Startfight());
@@ -765,10 +764,9 @@ public class Fight : MonoBehaviour {
         if (isStartAI) {
             StartCoroutine(FoeHead(gettoken.headimg));
 
-            string ranid = null;
             // The computer opponent gets a random 11-digit name of "15" followed by nine random
             // digits.
-            ranid = "15" + UnityEngine.Random.Range(0, 10) + UnityEngine.Random.Range(0, 10) + UnityEngine.Random.Range(0, 10) + UnityEngine.Random.Range(0, 10) + UnityEngine.Random.Range(0, 10) + UnityEngine.Random.Range(0, 10) + UnityEngine.Random.Range(0, 10) + UnityEngine.Random.Range(0, 10) + UnityEngine.Random.Range(0, 10); ;
+            string ranid = "15" + UnityEngine.Random.Range(0, 10) + UnityEngine.Random.Range(0, 10) + UnityEngine.Random.Range(0, 10) + UnityEngine.Random.Range(0, 10) + UnityEngine.Random.Range(0, 10) + UnityEngine.Random.Range(0, 10) + UnityEngine.Random.Range(0, 10) + UnityEngine.Random.Range(0, 10) + UnityEngine.Random.Range(0, 10);
             foenickname.text = ranid;
         }
         else {

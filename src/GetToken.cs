@@ -873,7 +873,7 @@ public class GetToken : MonoBehaviour
         //token鉴定
         timespan = ((DateTime.Now.ToUniversalTime().Ticks - 621355968000000000L) / 10000000).ToString();//现行时间戳
         nonce = Guid.NewGuid().ToString();//随机数
-        GetDictionaryString(new string[] { "currentPage", "pageSize"}, new string[] { 0.ToString(), 0.ToString()});
+        GetDictionaryString(new string[] { "currentPage", "pageSize"}, new string[] { "0", "0"});
         sign = publickey + timespan + nonce + parameter + privatekey;
 
         //加密（用于请求头部）
@@ -937,7 +937,7 @@ public class GetToken : MonoBehaviour
         //token鉴定
         timespan = ((DateTime.Now.ToUniversalTime().Ticks - 621355968000000000L) / 10000000).ToString();//现行时间戳
         nonce = Guid.NewGuid().ToString();//随机数
-        GetDictionaryString(new string[] { "currentPage", "pageSize" }, new string[] { 1.ToString(),10.ToString() });
+        GetDictionaryString(new string[] { "currentPage", "pageSize" }, new string[] { "1", "10" });
         sign = publickey + timespan + nonce + parameter + privatekey;
 
         //加密（用于请求头部）
@@ -1280,7 +1280,7 @@ public class GetToken : MonoBehaviour
             if(code == 200)
             {
                roomcode = json["data"]["roomcode"].ToString();
-                gameManager.RoomCode(roomcode.ToString());
+                gameManager.RoomCode(roomcode);
                 status = int.Parse(json["data"]["status"].ToString());
                 //将匹配成功返回值赋值
                 if (status == 1)//状态为1匹配成功

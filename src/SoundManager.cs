@@ -48,7 +48,7 @@ public class SoundManager : MonoBehaviour
     }
     public void Audio_Unbelievable()
     {
-        Debug.Log("10aaa"); ;
+        Debug.Log("10aaa");
         audio_add.clip = audio_unbelievable;
         audio_add.Play();
     }
