@@ -250,7 +250,7 @@ public class Backups : MonoBehaviour
             if (my_shot < 4&&!ishaveshot)
             {
                 my_shot++;
-                shot_my.text = string.Format(my_shot + "/" + 4);
+                shot_my.text = my_shot + "/" + 4;
                 if (my_shot == 4)
                 {
                     playControl.isClick = true;//屏蔽射击按钮使用
@@ -542,9 +542,9 @@ public class Backups : MonoBehaviour
         foe_shot = 0;
         AI_countdown = UnityEngine.Random.Range(3, 10);    //AI射击时间
         score_my.text = my_score.ToString();
-        shot_my.text =string.Format(my_shot + "/" + 4);
+        shot_my.text = my_shot + "/" + 4;
         score_foe.text = foe_score.ToString();
-        shot_foe.text = string.Format(foe_shot + "/" + 4);
+        shot_foe.text = foe_shot + "/" + 4;
         round.text = string.Format("第{0}轮", theround);
         countdown.gameObject.SetActive(true);
         countdowntime = 1f;
@@ -578,7 +578,7 @@ public class Backups : MonoBehaviour
         if (my_shot < 4)
         {
             my_shot++;
-            shot_my.text = string.Format(my_shot + "/" + 4);
+            shot_my.text = my_shot + "/" + 4;
             if (my_shot == 4)
             {
                 playControl.isClick = true;//屏蔽射击按钮使用
@@ -604,7 +604,7 @@ public class Backups : MonoBehaviour
                 foe_shot++;
                 foe_score += UnityEngine.Random.Range(5,10);
                 score_foe.text = foe_score.ToString();
-                shot_foe.text = string.Format(foe_shot + "/" + 4);
+                shot_foe.text = foe_shot + "/" + 4;
                 if (foe_shot == 4)
                 {
                     isAIOK=true;
