@@ -74,9 +74,7 @@ public class FightTests
     [Fact]
     public void AfterARoundRunsOutTheNextStillWaitsForTheOtherPlayersArrows()
     {
-        using var game = new Game();
-        game.LoginWithLevels();
-        game.Do("ButtonManager.FixFight");
+        using var game = Matching("FixFight");
         var other = new Client(game.Server, "other-phone");
         string room = (string)other.Post("/api/sjscore/entermatching", ("roomcode", ""), ("difficulty", "1"))["data"]["roomcode"];
         void Arrows(int round)
